@@ -1,0 +1,20 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Monster3 : Monster {
+
+      public override void init(Character c) {
+        base.init(c);
+        health = 1;
+    }
+
+    public override void act() {
+        float fixZ = 0;
+        Vector3 fixPos = model.transform.position;
+        fixPos.z = fixZ;
+        model.transform.position = fixPos;
+        circlingBehaviour(.5f);
+        if (UnityEngine.Random.value > .95f && distanceToHero() < .5)
+        simpleMelee();
+    }
+}
