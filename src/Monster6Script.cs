@@ -45,7 +45,7 @@ public class Monster6: Monster {
 
 
 		
-public override void circleBehind(){
+public virtual void circleBehind(){
 	if (heroAngle() < 180)
 		moveRight ();
 		

@@ -43,6 +43,15 @@ public class Monster2 : Monster {
 
         chargeSound = gameObject.AddComponent("AudioSource") as AudioSource;
         chargeSound.clip = (AudioClip)Resources.Load("Sounds/snort");
+
+        hurtSound = gameObject.AddComponent("AudioSource") as AudioSource;
+        hurtSound.clip = (AudioClip)Resources.Load("Sounds/hit");
+
+        splatSound = gameObject.AddComponent("AudioSource") as AudioSource;
+        splatSound.clip = (AudioClip)Resources.Load("Sounds/splat");
+
+        hissSound = gameObject.AddComponent("AudioSource") as AudioSource;
+        hissSound.clip = (AudioClip)Resources.Load("Sounds/hiss");
     }
 
     public override void Update() {
