@@ -126,8 +126,8 @@ internal static class Engine {
         Quaternion rotation = box.transform.rotation;
         Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = min * -1;
         for (int corner = 0; corner < 8; corner++) {
-            Vector3 local = box.center + new Vector3(((corner & 1) - 0.5f) * box.size.x, ((corner >> 1 & 1) - 0.5f) * box.size.y, ((corner >> 2) - 0.5f) * box.size.z);
-            Vector3 p = position + rotation * new Vector3(local.x * scale.x, local.y * scale.y, local.z * scale.z);
+            Vector3 local = box.center + Transform.Multiply(new Vector3((corner & 1) - 0.5f, (corner >> 1 & 1) - 0.5f, (corner >> 2) - 0.5f), box.size);
+            Vector3 p = position + rotation * Transform.Multiply(local, scale);
             min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
             max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
         }
@@ -146,10 +146,10 @@ internal static class Engine {
 
     // Message methods are found by name whatever their visibility, the most derived first.
     // What a script throws is written to standard error, and the frame goes on.
-    static void Send(MonoBehaviour b, string message, params object[] args) {
+    static void Send(MonoBehaviour b, string message, Collider other = null) {
         (Type, string) key = (b.GetType(), message);
         if (!messages.ContainsKey(key)) {
-            Type[] parameters = args.Select(a => a is Collider ? typeof(Collider) : a.GetType()).ToArray();
+            Type[] parameters = other == null ? Type.EmptyTypes : new[] { typeof(Collider) };
             MethodInfo found = null;
             for (Type t = b.GetType(); found == null && t != typeof(MonoBehaviour); t = t.BaseType) {
                 found = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, parameters, null);
@@ -157,7 +157,7 @@ internal static class Engine {
             messages[key] = found;
         }
         try {
-            if (messages[key] != null) messages[key].Invoke(b, args);
+            if (messages[key] != null) messages[key].Invoke(b, other == null ? null : new object[] { other });
         } catch (TargetInvocationException e) {
             Console.Error.WriteLine(e.InnerException);
         }
