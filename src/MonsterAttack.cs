@@ -47,17 +47,17 @@ void Start () {
 
 public void turnToHero(float multiplier){
 	Vector3 diff = transform.position - hero.model.transform.position; // finds the heading based of angle made by the model
-			float Ydir = Mathf.Atan2 (diff.y, diff.x) * Mathf.Rad2Deg - 90.0f; //converts to a heading direction of 360 degrees based on the current orientation (so if it's oriented at up it would automatically make up 270 degrees
+			float angle = Mathf.Atan2 (diff.y, diff.x) * Mathf.Rad2Deg - 90.0f; //converts to a heading direction of 360 degrees based on the current orientation (so if it's oriented at up it would automatically make up 270 degrees
 		// - 90 to account for the up/0degree position
 
-		if (Ydir < 0)
-			Ydir = Ydir + 360;
+		if (angle < 0)
+			angle = angle + 360;
 
 
-		float hurry = -1;
-		if ((transform.eulerAngles.z + (360 - Ydir)) % 360 < 180)
-			hurry = 1;
-		transform.eulerAngles += new Vector3 (0, 0, Time.deltaTime * (90) * hurry * multiplier);
+		float side = -1;
+		if ((transform.eulerAngles.z + (360 - angle)) % 360 < 180)
+			side = 1;
+		transform.eulerAngles += new Vector3 (0, 0, Time.deltaTime * (90) * side * multiplier);
 
 }
 }

@@ -79,11 +79,11 @@ public class GameManager : MonoBehaviour {
         if (clock % clockFrequency >= .1f || clock / clockFrequency <= monsterCounter) return;
         float rx = UnityEngine.Random.Range(-10.0f, 10.0f);
         float ry = UnityEngine.Random.Range(-10.0f, 10.0f);
-        var seed = UnityEngine.Random.Range(1, 6);
-        addMonster(rx, ry, character, seed);
+        var type = UnityEngine.Random.Range(1, 6);
+        addMonster(rx, ry, character, type);
         monsterCounter++;
         if (clockFrequency > 1) clockFrequency = (int)(clockFrequency*0.95f);
-        print("spawned monster " + seed + ", " + clockFrequency);
+        print("spawned monster " + type + ", " + clockFrequency);
     }
     
     public virtual void addMonster(float x, float y, Character c, int type) {
