@@ -35,17 +35,15 @@ public class Monster5 : Monster {
             vip1Sound.Play();
             isVisible = false;
             blinkCounter++;
-            var alpha = 0;
             Color col = model.renderer.material.color;
-            col.a = alpha;
+            col.a = 0;
             model.renderer.material.color = col;
         } else {
             vip2Sound.Play();
             isVisible = true;
             blinkCounter++;
-            var alpha = 1;
             Color col = model.renderer.material.color;
-            col.a = alpha;
+            col.a = 1;
             model.renderer.material.color = col;
         }
     }

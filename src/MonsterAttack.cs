@@ -57,7 +57,7 @@ public void turnToHero(float multiplier){
 		float side = -1;
 		if ((transform.eulerAngles.z + (360 - angle)) % 360 < 180)
 			side = 1;
-		transform.eulerAngles += new Vector3 (0, 0, Time.deltaTime * (90) * side * multiplier);
+		transform.eulerAngles += new Vector3 (0, 0, Time.deltaTime * 90 * side * multiplier);
 
 }
 }

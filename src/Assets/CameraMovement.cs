@@ -36,7 +36,7 @@ public class CameraMovement : MonoBehaviour {
 
 	public virtual void Start() {
 
-		transform.position = new Vector3(0, 0, 0 - 10);
+		transform.position = new Vector3(0, 0, -10);
 
 		Manager = (GameManager)gameObject.transform.parent.GetComponent(typeof(GameManager));
 
@@ -72,7 +72,7 @@ public class CameraMovement : MonoBehaviour {
 
 			if (rotateL) {
 
-				gameObject.transform.Rotate(new Vector3(0, 0, 0 - Time.deltaTime * 160 * speed));
+				gameObject.transform.Rotate(new Vector3(0, 0, -Time.deltaTime * 160 * speed));
 
 			}
 

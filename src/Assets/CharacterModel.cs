@@ -109,11 +109,9 @@ public class CharacterModel : MonoBehaviour {
 
 	public virtual void Update() {
 
-		int zz = 0;
-
 		Vector3 pos = transform.position;
 
-		pos.z = zz;
+		pos.z = 0;
 
 		transform.position = pos;
 
@@ -333,7 +331,7 @@ public class CharacterModel : MonoBehaviour {
 
 			if (rotateL) {
 
-				transform.Rotate(new Vector3(0, 0, 0 - Time.deltaTime * 160 * speed));
+				transform.Rotate(new Vector3(0, 0, -Time.deltaTime * 160 * speed));
 
 			}
 
@@ -369,7 +367,7 @@ public class CharacterModel : MonoBehaviour {
 
 		}
 
-		Vector3 newCameraPos = new Vector3(transform.position.x, transform.position.y, 0 - 10) + 3 * transform.up;
+		Vector3 newCameraPos = new Vector3(transform.position.x, transform.position.y, -10) + 3 * transform.up;
 
 		((CameraMovement)((Component)Manager).gameObject.GetComponentInChildren(typeof(CameraMovement))).gameObject.transform.position = newCameraPos;
 
@@ -549,7 +547,7 @@ public class CharacterModel : MonoBehaviour {
 
 		Gizmos.color = Color.yellow;
 
-		Gizmos.DrawWireCube(transform.position, (Vector3)((BoxCollider)((GameObject)modelObject).GetComponent(typeof(BoxCollider))).size);
+		Gizmos.DrawWireCube(transform.position, ((BoxCollider)((GameObject)modelObject).GetComponent(typeof(BoxCollider))).size);
 
 	}
 

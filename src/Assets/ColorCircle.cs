@@ -39,7 +39,7 @@ public class ColorCircle : MonoBehaviour {
 
 			renderer.material.mainTexture = (Texture)Resources.Load("Textures/yellowcircle", typeof(Texture2D));
 
-			transform.position = new Vector3(0 - 3, 3, 1);
+			transform.position = new Vector3(-3, 3, 1);
 
 		}
 

@@ -36,7 +36,7 @@ public class Monster : MonoBehaviour {
         model.transform.parent = transform;
         model.transform.localPosition = new Vector3(0, 0, 0);
         model.name = "Monster Model";
-        model.renderer.material.mainTexture = (Texture2D)Resources.Load("Textures/gem1", typeof(Texture2D)) as Texture2D;
+        model.renderer.material.mainTexture = (Texture2D)Resources.Load("Textures/gem1", typeof(Texture2D));
         model.renderer.material.color = new Color(1, 1, 1);
         model.renderer.material.shader = Shader.Find("Transparent/Diffuse");
         modelObject.collider.enabled = false;
@@ -217,9 +217,8 @@ public class Monster : MonoBehaviour {
 
     public virtual void act() {
         
-        float fixZ = 0;
         Vector3 fixPos = model.transform.position;
-        fixPos.z = fixZ;
+        fixPos.z = 0;
         model.transform.position = fixPos;
         circlingBehaviour(2);
         if (UnityEngine.Random.value > .99f) simpleBullet();
@@ -233,7 +232,7 @@ public class Monster : MonoBehaviour {
         attack.transform.rotation = model.transform.rotation;
 
         attack.name = "Monster Attack";
-        attack.renderer.material.mainTexture = (Texture2D)Resources.Load("Textures/ball", typeof(Texture2D)) as Texture2D;
+        attack.renderer.material.mainTexture = (Texture2D)Resources.Load("Textures/ball", typeof(Texture2D));
         attack.renderer.material.color = color;
         attack.renderer.material.shader = Shader.Find("Transparent/Diffuse");
         attack.transform.localScale = new Vector3(width, depth, 1);

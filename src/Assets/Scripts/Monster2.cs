@@ -28,7 +28,7 @@ public class Monster2 : Monster {
         model.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
         model.transform.localPosition = new Vector3(0, 0, 0);
         model.name = "Monster Model";
-        model.renderer.material.mainTexture = (Texture2D)Resources.Load("Textures/Monster2", typeof(Texture2D)) as Texture2D;
+        model.renderer.material.mainTexture = (Texture2D)Resources.Load("Textures/Monster2", typeof(Texture2D));
         model.renderer.material.color = new Color(1, 1, 1);
         model.renderer.material.shader = Shader.Find("Transparent/Diffuse");
         modelObject.collider.enabled = false;
@@ -64,9 +64,8 @@ public class Monster2 : Monster {
     }
 
     public override void act() {
-        float fixZ = 0;
         Vector3 fixPos = model.transform.position;
-        fixPos.z = fixZ;
+        fixPos.z = 0;
         model.transform.position = fixPos;
 
         base.turnToHero();

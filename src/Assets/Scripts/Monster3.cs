@@ -9,9 +9,8 @@ public class Monster3 : Monster {
     }
 
     public override void act() {
-        float fixZ = 0;
         Vector3 fixPos = model.transform.position;
-        fixPos.z = fixZ;
+        fixPos.z = 0;
         model.transform.position = fixPos;
         circlingBehaviour(.5f);
         if (UnityEngine.Random.value > .95f && distanceToHero() < .5)
