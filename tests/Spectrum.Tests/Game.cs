@@ -12,14 +12,17 @@ static class Game {
     static StringWriter printed;
 
     // Loads the level, runs its first frame and takes away the monster that the first frame spawns,
-    // so that only a test's own monsters are about.
+    // so that only a test's own monsters are about. It stops at once, so it shoots no bullet before it goes.
     public static GameManager Load() {
         printed = new StringWriter();
         Console.SetOut(printed);
         Program.SetUp();
         Host.Load("Spectrum");
         Host.Frame();
-        foreach (Component m in Manager.monsters) UnityEngine.Object.Destroy(m.gameObject);
+        foreach (Monster m in Manager.monsters) {
+            m.enabled = false;
+            UnityEngine.Object.Destroy(m.gameObject);
+        }
         Host.Frame();
         return Manager;
     }
